@@ -151,18 +151,18 @@ namespace KNmIcangBD
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] pParam;
-            // Anything that is not DBNull must already be an object[]. Any other type throws
-            // InvalidCastException, which is reported through the general catch.
-            if (!(Data is System.DBNull))
-                pParam = (object[])Data;
-            else
-            {
-                pParam = new object[1];
-                pParam[0] = "";
-            }
+            object[] pParam = null;
             try
             {
+                // Anything that is not DBNull must already be an object[]. Any other type throws
+                // InvalidCastException, which is reported through the general catch.
+                if (!(Data is System.DBNull))
+                    pParam = (object[])Data;
+                else
+                {
+                    pParam = new object[1];
+                    pParam[0] = "";
+                }
                 return com.AS_DataRequest(ProviderName, pParam);
             }
             catch (FaultException F)

@@ -8,7 +8,9 @@ namespace AppServer
     using System.ServiceModel;
     using KNmIcangBD.ServiceReference;
 
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+    // Mono's service side sends a thrown FaultException as an internal error, without its message,
+    // unless exception details are included.
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class KNmIcangWCF : IKNmIcangWCF
     {
         /// <summary>
