@@ -13,7 +13,7 @@ namespace KNmIcangBD
         /// Must be called before any other member. It creates the server channel, and its arguments
         /// are reused for reconnects.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string servidor, string servicio);
 
         /// <summary>
         /// Its input is kept and replayed when the component reconnects after a communication error

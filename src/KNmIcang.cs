@@ -31,8 +31,8 @@ namespace KNmIcangBD
         /// Kept by Set_Appserver so that InicializaServer can rebuild the channel with the same two
         /// values.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_servicio;
 
  
 
@@ -633,19 +633,19 @@ namespace KNmIcangBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA,g_valueB);
+            Set_Appserver(g_servidor,g_servicio);
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                {
                     throw (new COMException(g_Txterror));
                }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string servidor, string servicio)
          {
-             g_valueA = valueA;
-             g_valueB = valueB;
+             g_servidor = servidor;
+             g_servicio = servicio;
              // The old channel is replaced without being closed or aborted.
-             com = (new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmIcangWCF>(valueA,valueB)).Channel;
+             com = (new KactusDiscovery.ServiceWrapper<ServiceReference.IKNmIcangWCF>(servidor,servicio)).Channel;
          }
  
 
