@@ -89,7 +89,7 @@ namespace KNmIcangBD
         /// This user-facing text is used in place of the exception message for timeouts and, in
         /// some methods, for communication errors.
         /// </summary>
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
         {
@@ -178,7 +178,7 @@ namespace KNmIcangBD
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -203,7 +203,7 @@ namespace KNmIcangBD
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -228,7 +228,7 @@ namespace KNmIcangBD
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -253,7 +253,7 @@ namespace KNmIcangBD
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -280,7 +280,7 @@ namespace KNmIcangBD
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -369,12 +369,12 @@ namespace KNmIcangBD
             {
                 // Communication errors and timeouts both produce the fixed idle-timeout message,
                 // joined with no separator.
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
 
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + Message));
+                throw (new COMException(fe.GetType().FullName + MensajeInactividad));
             }
 
             catch (Exception e)
@@ -399,11 +399,11 @@ namespace KNmIcangBD
             {
                 // In this and the following methods, a double space separates the type name from
                 // the message.
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -424,11 +424,11 @@ namespace KNmIcangBD
             }
             catch (CommunicationException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -451,11 +451,11 @@ namespace KNmIcangBD
             }
             catch (CommunicationException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -477,11 +477,11 @@ namespace KNmIcangBD
             }
             catch (CommunicationException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception e)
             {
@@ -502,11 +502,11 @@ namespace KNmIcangBD
             }
             catch (CommunicationException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (TimeoutException fe)
             {
-                throw (new COMException(fe.GetType().FullName + "  " + Message));
+                throw (new COMException(fe.GetType().FullName + "  " + MensajeInactividad));
             }
             catch (Exception e)
             {
