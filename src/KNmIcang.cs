@@ -44,13 +44,13 @@ namespace KNmIcangBD
         {
             try
             {
-                object result_1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is returned to COM as DBNull.Value rather than as a null
                 // reference.
-                if (result_1 == null)
+                if (result == null)
                     return DBNull.Value;
                 else
-                    return result_1;
+                    return result;
             }
             catch (FaultException F)
             {
@@ -301,8 +301,7 @@ namespace KNmIcangBD
                 // this call fails.
                 g_data_in = p_data_in;
                 object[] LpData = (object[])p_data_in;
-                // This array is never used, because the out argument of the call replaces it.
-                object[] pDataOUT = new object[6];
+                object[] pDataOUT;
 
                 int Resultado = com.ProgramLogin(LpData, out pDataOUT, out p_txtError);
                 p_data_out = pDataOUT;
@@ -468,8 +467,7 @@ namespace KNmIcangBD
             try
             {
                 object[] _pDataIN = (object[])pDataIN;
-                int Resultado = com.GenerarRMT(_pDataIN);
-                return Resultado;
+                return com.GenerarRMT(_pDataIN);
             }
             catch (FaultException F)
             {
